@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
-using RemotePC;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;

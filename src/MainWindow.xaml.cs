@@ -20,10 +20,8 @@ using RPCDownloader.Properties;
 using System.Threading;
 using System.Runtime.Serialization.Json;
 using System.Reflection;
-using Codec;
 using System.Security.Cryptography;
 using System.Linq.Expressions;
-using ProductType;
 namespace RPCDownloader
 {
     public partial class MainWindow : Window
@@ -82,6 +80,24 @@ namespace RPCDownloader
 
         };
         public int HTTPTIMEOUT = 12000;
+        /// <summary>
+        /// Ids of the processes started by ExecuteCommand, killed and cleared once their work is done.
+        /// </summary>
+        private List<int> ProcessIDList = new List<int>();
+        private static Random random = new Random();
+        private const int SHCNE_ASSOCCHANGED = 0x08000000;
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll")]
+        private static extern void SHChangeNotify(int wEventId, int uFlags, IntPtr dwItem1, IntPtr dwItem2);
+
+        /// <summary>
+        /// Redraws the element while long work holds the UI thread, by running an empty action at
+        /// Render priority on its dispatcher.
+        /// </summary>
+        private void Refresh(UIElement uiElement)
+        {
+            uiElement.Dispatcher.Invoke(DispatcherPriority.Render, new Action(delegate { }));
+        }
         public MainWindow()
         {
             // Starts the background utility with one argument, first in the interactive user's

@@ -32,7 +32,6 @@ using System.Runtime.CompilerServices;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using Remotepc.ExtendedCompression;
 
 namespace RPCDownloader
 {

@@ -1,0 +1,78 @@
+namespace RPCDownloader
+{
+    /// <summary>
+    /// The editions, setup kinds and lookup kinds that SetupProductTypeMapping keys its tables on.
+    /// </summary>
+    public enum ProductTypeEnum
+    {
+        RemotePC,
+        Mirror,
+        RemoteDesktop
+    }
+
+    public enum SetupTypeEnum
+    {
+        FullSuite,
+        ViewerOnly,
+        Host
+    }
+
+    public enum ExeNameEnum
+    {
+        BackgroundUtility,
+        RegularHostUI,
+        HostUI,
+        FullUI,
+        ViewerUI,
+        RDLauncher,
+        Service,
+        DnDConsole,
+        AppStoreDnDConsole,
+        FullSetup,
+        HostSetup,
+        ViewerSetup,
+        CodecEngine,
+        CoreViewer
+    }
+
+    public enum ServiceNameEnum
+    {
+        RPC,
+        Performance
+    }
+
+    public enum WebUrlEnum
+    {
+        Vc12r64,
+        Vc12r86,
+        Vc64,
+        Vc32,
+        PVc64,
+        PVx64,
+        Pv32,
+        Vc2008x64,
+        Performance64zip,
+        Performance32zip,
+        ffmpeg,
+        StoreApp32Viewer,
+        StoreApp64Viewer,
+        ViewerzipX64,
+        Viewer32,
+        RPCViewer32,
+        ViewerzipX86,
+        RemotePCViewerzip,
+        RemotePCViewerUDPzip,
+        winnew,
+        MicrosoftEdgeWebview2Setupexe,
+        SpirePdf,
+        RemotePCHost,
+        RemotePCViewer,
+        RemotePC,
+        update_host_info,
+        rename,
+        Helpdeskwinnew,
+        BriveDor360,
+        HelpDesk,
+        HelpDeskViewer
+    }
+}
