@@ -573,8 +573,8 @@ namespace RPCDownloader
                             myIni.Write("BriveDor360Installed", iduid, "General Settings");
                             Log.WriteErrorLog(" strLoggedin [" + login + "] strUID[" + uid + "]");
                             this.UpdateFlag7("1", uid);
-                            EventWaitHandle evtAutoActive = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
-                            evtAutoActive.Set();
+                            EventWaitHandle evtServiceActive = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
+                            evtServiceActive.Set();
                             Thread.Sleep(3000);
                             EventWaitHandle evtAuto = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360TRAY_TO_SERVICE);
                             evtAuto.Set();
