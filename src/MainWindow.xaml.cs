@@ -187,7 +187,7 @@ namespace RPCDownloader
                 // missing or empty value triggers the download.
                 if (string.IsNullOrEmpty(val))
                 {
-                    string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.Vc64 : WebUrlEnum.Vc32);
+                    string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.Vc12r64 : WebUrlEnum.Vc12r86);
 
                     DownloadVCR12(vcrUrl);
                 }
@@ -950,7 +950,7 @@ namespace RPCDownloader
                         if (val != "yes")
                         {
                             string vcrUrl = string.Empty;
-                            vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.PVx64 : WebUrlEnum.Pv32);
+                            vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.Performance64zip : WebUrlEnum.Performance32zip);
                             DownloadPerfViewer(vcrUrl);
                         }
                     }
@@ -1067,7 +1067,7 @@ namespace RPCDownloader
                     {
                         if (val != "yes")
                         {
-                            string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.ViewerzipX64 : WebUrlEnum.Viewer32);
+                            string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.StoreApp64Viewer : WebUrlEnum.StoreApp32Viewer);
                             Download32bitViewer(vcrUrl);
                         }
                     }
@@ -1084,14 +1084,13 @@ namespace RPCDownloader
                     Log.WriteErrorLog("Downloader launched for b32Viewerzip");
                     IniFile write = new IniFile("RPCSettings.ini");
                     string val = write.Read("b32Viewerzip", "General Settings");
-                    // This uses the same rule again, keyed on b32Viewerzip. Note the URL mapping
-                    // here: a 64-bit system selects RPCViewer32, while a 32-bit system selects
-                    // ViewerzipX86.
+                    // This uses the same rule again, keyed on b32Viewerzip; both a 64-bit and a
+                    // 32-bit system download StoreApp32Viewer.
                     if (string.IsNullOrEmpty(val) || val == "no")
                     {
                         if (val != "yes")
                         {
-                            string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(Environment.Is64BitOperatingSystem ? WebUrlEnum.RPCViewer32 : WebUrlEnum.ViewerzipX86);
+                            string vcrUrl = SetupProductTypeMapping.GetInstance.GetWebUrl(WebUrlEnum.StoreApp32Viewer);
                             Download32bitViewer(vcrUrl);
                         }
                     }
