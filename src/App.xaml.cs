@@ -357,7 +357,7 @@ namespace RPCDownloader
             long CommandLineArgsCount = e.Args.Length;
             PopulateProductInfo();
             SetupProductTypeMapping.GetInstance.Initializemappings();
-            PredefinedGlobalEvents.GetInstance.ReadGlobalEventPrefix();
+            PredefinedGlobalEvents.ReadGlobalEventPrefix();
 
             string strFilename = Assembly.GetExecutingAssembly().Location;
             // Keeps the trailing backslash, so names such as "legacy" and "Path.INI" are appended

@@ -439,7 +439,7 @@ namespace RPCDownloader
         /// An empty or missing EventPrefix keeps the default "RPC". The prefix is static and
         /// affects every name built after this call.
         /// </summary>
-        public void ReadGlobalEventPrefix()
+        public static void ReadGlobalEventPrefix()
         {
             IniFile ini = new IniFile("RPCSettings.ini");
             string str = ini.Read("EventPrefix", "General Settings");
