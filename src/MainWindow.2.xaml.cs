@@ -990,7 +990,7 @@ namespace RPCDownloader
         {
             try
             {
-                string servicePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.Service));
+                string servicePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.Service) + ".exe");
                 string serviceName = SetupProductTypeMapping.GetInstance.GetServiceName(ServiceNameEnum.RPC);
 
                 if (File.Exists(servicePath))
