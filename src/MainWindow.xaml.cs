@@ -1189,6 +1189,13 @@ namespace RPCDownloader
                     }
                 }
             }
+            else
+            {
+                Log.WriteErrorLog("Downloader launched for AutoServiceStop");
+                StopAndDeleteAutoUpdateWatcher();
+                Close();
+                Environment.Exit(0);
+            }
         }
     }
 }
