@@ -995,7 +995,7 @@ namespace RPCDownloader
 
                 if (File.Exists(servicePath))
                 {
-                    string command = $"sc create {serviceName} start=auto binpath=\"{servicePath}\"";
+                    string command = $"sc create {serviceName} start= auto binpath= \"{servicePath}\"";
                     Log.WriteErrorLog(command);
                     ExecuteCommand(command);
                     // Kill the process based on its PID
