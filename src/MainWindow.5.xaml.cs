@@ -685,7 +685,7 @@ namespace RPCDownloader
                     foreach (string sourcePath in Directory.GetFiles(extractPath))
                     {
                         string fileName = Path.GetFileName(sourcePath);
-                        if (!fileName.Contains(".ini") || !fileName.Contains("Path.INI"))
+                        if (!fileName.Contains(".ini") && !fileName.Contains("Path.INI"))
                         {
                             string destPath = Path.Combine(App.dataPath, fileName);
                             try
