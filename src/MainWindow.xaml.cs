@@ -502,16 +502,13 @@ namespace RPCDownloader
                     System.Threading.Thread.Sleep(1000);
                     try
                     {
-                        // Every process named cmd is killed here, not only the ones started by
-                        // ExecuteCommand above.
-                        var processList4 = Process.GetProcessesByName("cmd");
-                        if (processList4.Length != 0)
+                        // Only the cmd processes started by ExecuteCommand above are killed,
+                        // with their children.
+                        foreach (int id in ProcessIDList)
                         {
-                            foreach (var process in processList4)
-                            {
-                                process.Kill();
-                            }
+                            KillProcessAndChildren(id);
                         }
+                        ProcessIDList.Clear();
                     }
                     catch (Exception ev)
                     {
