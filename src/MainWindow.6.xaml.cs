@@ -557,8 +557,9 @@ namespace RPCDownloader
 
                 // Only a WebException thrown synchronously by this method reaches here. Errors
                 // during the asynchronous transfer arrive instead as e.Error in the completion
-                // handler. For a status other than 404 nothing is done and the window stays open.
-                if (((HttpWebResponse)ex.Response).StatusCode == System.Net.HttpStatusCode.NotFound)
+                // handler. For a status other than 404, or no response at all, nothing is done and
+                // the window stays open.
+                if ((ex.Response as HttpWebResponse)?.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     Log.WriteErrorLog(" Exception in - DownloadFileAsync[" + ex.ToString() + "]");
                     client.CancelAsync();
