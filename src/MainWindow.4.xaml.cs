@@ -710,6 +710,10 @@ namespace RPCDownloader
                         if (CheckIfThereIsLocalProxy(ref proxyName, ref proxyPort, ref proxyUsername, ref proxyPasswd))
                         {
                             webR.Proxy = new WebProxy(proxyName, proxyPort);
+                            if (!string.IsNullOrEmpty(proxyUsername))
+                            {
+                                webR.Proxy.Credentials = new System.Net.NetworkCredential(proxyUsername, proxyPasswd);
+                            }
                         }
                         byte[] byteArray = Encoding.ASCII.GetBytes(para);
                         webR.ContentType = "application/x-www-form-urlencoded";
