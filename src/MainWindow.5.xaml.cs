@@ -89,11 +89,12 @@ namespace RPCDownloader
             webRequest.ContentLength = postBytes.Length;
             webRequest.UserAgent = AGENT + RPCVersion;
 
-            Stream PostOfRequest = webRequest.GetRequestStream();
-            PostOfRequest.Write(postBytes, 0, postBytes.Length);
-            PostOfRequest.Close();
             try
             {
+                using (Stream PostOfRequest = webRequest.GetRequestStream())
+                {
+                    PostOfRequest.Write(postBytes, 0, postBytes.Length);
+                }
                 using (var httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
                 {
                     StreamReader _responseStreamReader = new StreamReader(httpWebResponse.GetResponseStream());
