@@ -719,9 +719,10 @@ namespace RPCDownloader
                         webR.ContentType = "application/x-www-form-urlencoded";
                         webR.ContentLength = byteArray.Length; ;
                         webR.UserAgent = AGENT + myIni.Read("ProductVersion", "General Settings");
-                        System.IO.Stream stream = webR.GetRequestStream();
-                        stream.Write(byteArray, 0, byteArray.Length);
-                        stream.Close();
+                        using (System.IO.Stream stream = webR.GetRequestStream())
+                        {
+                            stream.Write(byteArray, 0, byteArray.Length);
+                        }
                         using (System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)webR.GetResponse())
                         {
                             if (response != null && response.StatusCode == System.Net.HttpStatusCode.OK)
