@@ -76,9 +76,12 @@ namespace RPCDownloader
                     {
                         Log.WriteErrorLog( "Exception @ starting service [" + Ex.ToString() + "]");
                         Thread.Sleep(10000);
-                        service1.Start();
+                        service1.Refresh();
+                        if (service1.Status == ServiceControllerStatus.Stopped)
+                            service1.Start();
                     }
                     Thread.Sleep(5000);
+                    service1.Refresh();
                     if (service1.Status == ServiceControllerStatus.Running)
                     {
                         Log.WriteErrorLog( "Service Stared Successfully");
