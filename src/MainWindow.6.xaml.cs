@@ -1106,25 +1106,27 @@ namespace RPCDownloader
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
                 // GetResponse throws WebException for non-success HTTP status codes. That is
                 // caught below, and the method returns an empty version.
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-                Stream stream = resp.GetResponseStream();
-                Encoding enc = Encoding.GetEncoding("utf-8");
-                StreamReader loResponseStream = new StreamReader(stream, enc);
-                string sResults = loResponseStream.ReadToEnd();
-                JavaScriptSerializer serializer = new JavaScriptSerializer();
-                if (App.strProductname == "HelpDesk")
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                 {
-                    version = serializer.Deserialize<HelpDeskVersionDetails>(sResults).message.versionNumber;
-                }
-                else
-                {
-                    version = serializer.Deserialize<VersionDetails>(sResults).versionNumber;
-                }
+                    Stream stream = resp.GetResponseStream();
+                    Encoding enc = Encoding.GetEncoding("utf-8");
+                    StreamReader loResponseStream = new StreamReader(stream, enc);
+                    string sResults = loResponseStream.ReadToEnd();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
+                    if (App.strProductname == "HelpDesk")
+                    {
+                        version = serializer.Deserialize<HelpDeskVersionDetails>(sResults).message.versionNumber;
+                    }
+                    else
+                    {
+                        version = serializer.Deserialize<VersionDetails>(sResults).versionNumber;
+                    }
 
-                // Both closes are skipped when deserialising throws. In that case the response
-                // stays open until it is collected.
-                resp.Close();
-                loResponseStream.Close();
+                    // When deserialising throws, these closes are skipped, and the using block
+                    // closes the response and with it the reader's stream.
+                    resp.Close();
+                    loResponseStream.Close();
+                }
             }
             catch (Exception ex)
             {
