@@ -656,7 +656,8 @@ namespace RPCDownloader
                 (sender as WebClient).DownloadProgressChanged -= WebClientWebViewDownloadProgressChanged;
                 (sender as WebClient).DownloadFileCompleted -= WebClientWebView_DownloadFileCompleted;
             }
-            InstallWebView2Setup();
+            // The install polls for up to about 28 seconds, so it runs off the window thread.
+            ThreadPool.QueueUserWorkItem(state => InstallWebView2Setup());
         }
         void InstallWebView2Setup()
         {
@@ -703,12 +704,12 @@ namespace RPCDownloader
                     }
 
                 }
-                Close();
+                Dispatcher.Invoke(new Action(Close));
             }
             catch (Exception ex)
             {
                 Log.WriteErrorLog(" Exception in - InstallWebView2Setup" + ex.ToString());
-                Close();
+                Dispatcher.Invoke(new Action(Close));
             }
         }
         public static void KillProcess(int pid)
