@@ -646,6 +646,7 @@ namespace RPCDownloader
             if (e.Error != null)
             {
                 Log.WriteErrorLog("WebView2Setup Download Error " + e.Error.ToString());
+                (sender as WebClient)?.Dispose();
                 EventWaitHandle eveSoftwareUpdate = new EventWaitHandle(false, EventResetMode.ManualReset, "Global\\WebViewe2SetupInstalled");
                 eveSoftwareUpdate.Set();
                 return;
@@ -655,6 +656,7 @@ namespace RPCDownloader
             {
                 (sender as WebClient).DownloadProgressChanged -= WebClientWebViewDownloadProgressChanged;
                 (sender as WebClient).DownloadFileCompleted -= WebClientWebView_DownloadFileCompleted;
+                (sender as WebClient).Dispose();
             }
             // The install polls for up to about 28 seconds, so it runs off the window thread.
             ThreadPool.QueueUserWorkItem(state => InstallWebView2Setup());
