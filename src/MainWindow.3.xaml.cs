@@ -751,19 +751,19 @@ namespace RPCDownloader
 
                     if (version1.Length != version2.Length)
                     {
-                        // If the lengths are different, check the next part of the longer array
+                        // If the lengths are different, check every remaining part of the longer array
                         if (version1.Length > version2.Length)
                         {
-                            int remainingPart = Convert.ToInt32(version1[maxLength]);
-                            if (remainingPart > 0)
+                            if (version1.Skip(maxLength).Any(remainingPart => Convert.ToInt32(remainingPart) > 0))
                                 return 1;
                         }
                         else // version2 is longer
                         {
-                            int remainingPart = Convert.ToInt32(version2[maxLength]);
-                            if (remainingPart > 0)
+                            if (version2.Skip(maxLength).Any(remainingPart => Convert.ToInt32(remainingPart) > 0))
                                 return -1;
                         }
+                        // Only zero parts remain, so the versions are equal
+                        return 0;
                     }
                     else
                     {
