@@ -238,12 +238,20 @@ namespace RPCDownloader
                     ProcessStartInfo CodecViewerprocessInfo = new ProcessStartInfo();
                     CodecViewerprocessInfo.FileName = App.dataPath + @"\Codec\" + exeName;
                     CodecViewerprocessInfo.Arguments = " /S /ViewerOnly /D=" + CodecViewerInstallPath;
-                    Process.Start(CodecViewerprocessInfo);
+                    Process CodecViewerProcess = Process.Start(CodecViewerprocessInfo);
                     Log.WriteErrorLog(" CodecViewer setup arguments [" + CodecViewerprocessInfo.Arguments.ToString() + "]");
+                    CodecViewerProcess.WaitForExit();
 
-                    iniReader.Write("CodecViewerVersion", App.CodecViewerWebversion, "Codec");
-                    iniReader.Write("codecViewer_installed", "1", "Codec");
-                    Log.WriteErrorLog(" CodecViewer setup installed successfully ");
+                    if (CodecViewerProcess.ExitCode == 0)
+                    {
+                        iniReader.Write("CodecViewerVersion", App.CodecViewerWebversion, "Codec");
+                        iniReader.Write("codecViewer_installed", "1", "Codec");
+                        Log.WriteErrorLog(" CodecViewer setup installed successfully ");
+                    }
+                    else
+                    {
+                        Log.WriteErrorLog(" CodecViewer setup failed, exit code [" + CodecViewerProcess.ExitCode.ToString() + "]");
+                    }
                     this.Close();
                     Environment.Exit(0);
                 }
