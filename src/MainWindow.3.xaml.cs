@@ -708,8 +708,11 @@ namespace RPCDownloader
                 {
                     try
                     {
-                        service.Stop();
-                        service.WaitForStatus(ServiceControllerStatus.Stopped);
+                        if (service.Status != ServiceControllerStatus.Stopped)
+                        {
+                            service.Stop();
+                            service.WaitForStatus(ServiceControllerStatus.Stopped);
+                        }
                         service.Start();
                         service.WaitForStatus(ServiceControllerStatus.Running);
                     }
@@ -719,8 +722,9 @@ namespace RPCDownloader
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e2)
             {
+                Log.WriteErrorLog("Exception @ RVS outer [" + e2.ToString() + "]");
             }
         }
 
