@@ -634,8 +634,8 @@ namespace RPCDownloader
             }
             catch(Exception c)
             {
-                Environment.Exit(0);
                 Log.WriteErrorLog("Exception while getting ProgramFilesx86 [" + c.ToString() + "]");
+                Environment.Exit(0);
             }
         }
 
