@@ -956,9 +956,8 @@ namespace RPCDownloader
                     }
                     else if (Convert.ToInt32(Val.ToString()) > 0)
                     {
-                        // PAddress holds the text of the ProxyEnable value, not the ProxyServer
-                        // address.
-                        string PAddress = Val.ToString();
+                        // PAddress holds the ProxyServer address; an empty one means no proxy.
+                        string PAddress = GetProxyIPFromRegistry();
                         if (PAddress.Trim() == "")
                         {
                             retVal = false;
