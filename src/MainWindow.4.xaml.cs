@@ -432,7 +432,7 @@ namespace RPCDownloader
                         Log.WriteErrorLog(log_Message);
 
                         proc.FileName = App.dataPath + "BriveDor360\\" + exeName;
-                        proc.Arguments = "/CONFIG_ID=\"" + ToArgumentValue(customer.deployment_token) + "\" /remote /silent /verysilent /LOG /nodesktopicon";
+                        proc.Arguments = "/CONFIG_ID=\"" + ToArgumentValue(customer?.deployment_token) + "\" /remote /silent /verysilent /LOG /nodesktopicon";
 
                     }
 
