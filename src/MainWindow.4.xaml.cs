@@ -349,7 +349,7 @@ namespace RPCDownloader
             {
                 if (sender is WebClient)
                 {
-                    (sender as WebClient).DownloadProgressChanged -= new DownloadProgressChangedEventHandler(WebClientDownloadProgressChanged);
+                    (sender as WebClient).DownloadProgressChanged -= new DownloadProgressChangedEventHandler(WebClient360DownloadProgressChanged);
                     (sender as WebClient).DownloadFileCompleted -= new AsyncCompletedEventHandler(BriveDor360_DownloadFileCompleted);
                 }
                 try
