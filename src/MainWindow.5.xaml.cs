@@ -874,7 +874,7 @@ namespace RPCDownloader
                     WebClient webClient;
                     try
                     {
-                        File.Delete(App.dataPath + @"\RemotePC\vcredist.exe");
+                        File.Delete(App.dataPath + "vcredist.exe");
                     }
                     catch (Exception er)
                     {
