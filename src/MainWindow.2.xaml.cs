@@ -99,7 +99,7 @@ namespace RPCDownloader
                         p.Start();
                         Log.WriteErrorLog("Case 4 launch desktopuser failed, so launching HostUI]");
                     }
-                    else if (iUserIdentificationRes1 < 0 || iUserIdentificationRes1 > 1)
+                    else
                     {
                         Log.WriteErrorLog("exe launched successfully ");
 
