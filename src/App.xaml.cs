@@ -620,9 +620,11 @@ namespace RPCDownloader
             try
             {
                 string sCultureInfo = ini.Read("CultureInfo", "General Settings");
-                // An empty or unknown culture name throws here. That is logged, and the thread
-                // keeps the system UI culture.
-                System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(sCultureInfo);
+                // An empty culture name would give the invariant culture, so it is skipped. An
+                // unknown name throws here. That is logged, and in both cases the thread keeps
+                // the system UI culture.
+                if (!string.IsNullOrEmpty(sCultureInfo))
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(sCultureInfo);
                 Log.WriteErrorLog(" Current CultureInfo [" + System.Globalization.CultureInfo.CurrentUICulture.Name + "]");
             }
             catch (Exception ex)
