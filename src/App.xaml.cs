@@ -352,7 +352,7 @@ namespace RPCDownloader
             System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
             System.Globalization.CultureInfo.CurrentUICulture.ClearCachedData();
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CurrentCulture;
-            Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentCulture;
+            Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentUICulture;
 
             long CommandLineArgsCount = e.Args.Length;
             PopulateProductInfo();
