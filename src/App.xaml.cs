@@ -812,6 +812,8 @@ namespace RPCDownloader
                 return "Global\\RPCDownloaderMutex2016bWebView";
             else if (b32Viewerzip)
                 return "Global\\RPCDownloaderMutex2016b32Viewerzip";
+            else if (StoreAppViewerzip)
+                return "Global\\RPCDownloaderMutex2016StoreAppViewerzip";
             else if (bPerformanceViewerzip)
                 return "Global\\RPCDownloaderMutex2016bPerformanceViewerzip";
             else if (bhdViewer)
