@@ -4,7 +4,7 @@
  * which product folder name appears in the executable's directory; any other name means Path.INI
  * beside the executable. Write, Read, DeleteKey, DeleteSection and KeyExists use the ANSI API,
  * while WriteUnicode and ReadUnicodeData use the wide API, which keeps characters the system code
- * page cannot hold.
+ * page cannot hold once WriteUnicode has saved the file as UTF-16.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -81,6 +81,11 @@ public class IniFileForUnicode
 
     public void WriteUnicode(string Key, string Value, string Section)
     {
+        // The wide API writes UTF-16 only into a file that already starts with the UTF-16 byte
+        // order mark, so a new file or one saved in the code page is first rewritten that way.
+        byte[] content = File.Exists(Path) ? File.ReadAllBytes(Path) : new byte[0];
+        if (content.Length < 2 || content[0] != 0xFF || content[1] != 0xFE)
+            File.WriteAllText(Path, Encoding.Default.GetString(content), Encoding.Unicode);
         WritePrivateProfileStringW(Section ?? EXE, Key, Value, Path);
     }
 
