@@ -187,9 +187,9 @@ namespace RPCDownloader
 
         /// <summary>
         /// Decides whether a proxy is in use from the ProxyEnable value, trying HKCU first and then
-        /// HKLM. It records the host and port in the settings file, and when no proxy is found it
-        /// clears every proxy entry there, saved credentials included. Any exception counts as no
-        /// proxy.
+        /// HKLM, and from the ProxyServer address. It records the host and port in the settings
+        /// file, and when no proxy is found it clears every proxy entry there, saved credentials
+        /// included. Any exception counts as no proxy.
         /// </summary>
         public bool FetchConfiguredProxyDetails()
         {
@@ -214,7 +214,7 @@ namespace RPCDownloader
                     }
                     else if (Convert.ToInt32(proxyStatus.ToString()) > 0)
                     {
-                        string proxyAddress = proxyStatus.ToString();
+                        string proxyAddress = GetProxyIPFromRegistry();
 
                         if (proxyAddress.Trim() == "")
                         {
