@@ -125,8 +125,10 @@ namespace RPCDownloader
                         if (!string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
                         {
                             NetworkCredential credentials = new NetworkCredential(username, password);
-                            // proxy is set only when DownloadFile found a proxy enabled. Here it
-                            // gets the saved credentials and is reassigned to the client.
+                            // proxy is set only when DownloadFile found a proxy enabled; else the
+                            // client's default proxy answered the 407. It gets the saved
+                            // credentials and is reassigned to the client.
+                            proxy = proxy ?? client.Proxy;
                             proxy.Credentials = credentials;
                             client.Proxy = proxy;
                             // Starts a new async download. Its result comes back through
