@@ -77,6 +77,7 @@ namespace RPCDownloader
             {
                 downloadUrl = fileUrl;
                 downloadPath = destinationPath;
+                isRetrying = false;
                 // A malformed URL throws UriFormatException here. It is not a WebException, so the
                 // catch below does not handle it and it reaches the caller.
                 Uri uri = new Uri(fileUrl);
@@ -107,8 +108,8 @@ namespace RPCDownloader
             HttpWebResponse response = ex.Response as HttpWebResponse;
             if (response != null && response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
             {
-                // isRetrying is set and never cleared here, so only the first 407 on this instance
-                // gets a credential retry. Later 407s fall through without logging.
+                // isRetrying is cleared by each new DownloadFile, so each download gets one
+                // credential retry. A 407 on the retry itself is logged as a failure.
                 if (!isRetrying)
                 {
                     isRetrying = true;
@@ -140,12 +141,16 @@ namespace RPCDownloader
                         {
                             break;
                         }
-                        // Blocks the calling thread, which may be the UI thread when called from
-                        // the completion event, for up to a minute.
+                        // Blocks the calling thread for up to a minute; the completion event
+                        // hands this to a pool thread, so the window stays responsive.
                         Thread.Sleep(1000);
                         retryCount++;
                     }
                     Log.WriteErrorLog("retry count exceeded, coming out from retry");
+                }
+                else
+                {
+                    Log.WriteErrorLog("Download failed: proxy authentication rejected");
                 }
             }
             else
@@ -168,8 +173,8 @@ namespace RPCDownloader
                     if (response != null && response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                     {
                         // A 407 goes to the retry path, which reuses the URL and path stored by
-                        // DownloadFile.
-                        HandleWebException(ex, downloadUrl, downloadPath);
+                        // DownloadFile, on a pool thread because it may wait for credentials.
+                        ThreadPool.QueueUserWorkItem(state => HandleWebException(ex, downloadUrl, downloadPath));
                         return;
                     }
                 }
