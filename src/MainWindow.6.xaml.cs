@@ -982,10 +982,9 @@ namespace RPCDownloader
                             }
                             else
                             {
-                                string address = GetProxyIPFromRegistry();
-                                // With no colon, IndexOf returns -1 and Substring throws. A null
-                                // address throws as well. Both land in the catch, so the proxy
-                                // settings end up cleared.
+                                string address = PAddress;
+                                // With no colon, IndexOf returns -1 and Substring throws. That
+                                // lands in the catch, so the proxy settings end up cleared.
                                 int colon = address.IndexOf(":");
                                 string IP = address.Substring(0, colon);
                                 string Port = address.Substring(colon + 1, address.Length - colon - 1);

@@ -233,7 +233,7 @@ namespace RPCDownloader
                             {
                                 string proxyIp = string.Empty;
                                 string proxyPort = string.Empty;
-                                string[] temp = (proxyAddress.Contains(":") ? proxyAddress : GetProxyIPFromRegistry()).Split(':');
+                                string[] temp = proxyAddress.Split(':');
                                 proxyIp = temp[0];
                                 // A value with no port leaves proxyPort empty, and then nothing is
                                 // written.
