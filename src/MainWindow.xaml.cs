@@ -502,11 +502,10 @@ namespace RPCDownloader
                     System.Threading.Thread.Sleep(1000);
                     try
                     {
-                        // Only the cmd processes started by ExecuteCommand above are killed,
-                        // with their children.
+                        // Only the cmd processes started by ExecuteCommand above are killed.
                         foreach (int id in ProcessIDList)
                         {
-                            KillProcessAndChildren(id);
+                            KillProcess(id);
                         }
                         ProcessIDList.Clear();
                     }
