@@ -239,7 +239,7 @@ namespace RPCDownloader
                     CodecViewerprocessInfo.FileName = App.dataPath + @"\Codec\" + exeName;
                     CodecViewerprocessInfo.Arguments = " /S /ViewerOnly /D=" + CodecViewerInstallPath;
                     Process CodecViewerProcess = Process.Start(CodecViewerprocessInfo);
-                    Log.WriteErrorLog(" CodecViewer setup arguments [" + CodecViewerprocessInfo.Arguments.ToString() + "]");
+                    Log.WriteErrorLog(" CodecViewer setup arguments [" + CodecViewerprocessInfo.Arguments + "]");
                     CodecViewerProcess.WaitForExit();
 
                     if (CodecViewerProcess.ExitCode == 0)
@@ -331,7 +331,7 @@ namespace RPCDownloader
                  name = iniReader2.Read("Username", "DesktopIconClick");
             }
 
-            Log.WriteErrorLog("Username [" + name.ToString() + "] ProductType [" + sProductType + "]");
+            Log.WriteErrorLog("Username [" + name + "] ProductType [" + sProductType + "]");
 
             ProcessStartInfo briveDor360UninstProc = new ProcessStartInfo();
             string programFiles86String = string.Empty;
@@ -521,7 +521,7 @@ namespace RPCDownloader
             {
                 Log.WriteErrorLog("Exception @ reading 360uninstall path from registry [" + e2.ToString() +"]");
             }
-            Log.WriteErrorLog("Username [" + name.ToString() + "] ProductType [" + sProductType + "]");
+            Log.WriteErrorLog("Username [" + name + "] ProductType [" + sProductType + "]");
 
             ProcessStartInfo briveDor360UninstProc = new ProcessStartInfo();
             string programFiles86String = string.Empty;

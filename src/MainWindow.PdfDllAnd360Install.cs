@@ -156,7 +156,7 @@ namespace RPCDownloader
                 Cancel.Visibility = System.Windows.Visibility.Visible;
                 if (e.ProgressPercentage == 100)
                 {
-                    Log.WriteErrorLog("Dll Download Progress [" + Progress.Text.ToString() + "]");
+                    Log.WriteErrorLog("Dll Download Progress [" + Progress.Text + "]");
                 }
             }
             catch (Exception ex)
@@ -234,7 +234,7 @@ namespace RPCDownloader
                 Cancel.Visibility = System.Windows.Visibility.Visible;
                 if (e.ProgressPercentage == 100)
                 {
-                    Log.WriteErrorLog("CocdeViewer Download Progress [" + Progress.Text.ToString() + "]");
+                    Log.WriteErrorLog("CocdeViewer Download Progress [" + Progress.Text + "]");
                 }
             }
             catch (Exception ex)
@@ -295,7 +295,7 @@ namespace RPCDownloader
                 Cancel.Visibility = System.Windows.Visibility.Visible;
                 if (e.ProgressPercentage == 100)
                 {
-                    Log.WriteErrorLog("[360]" + Progress.Text.ToString());
+                    Log.WriteErrorLog("[360]" + Progress.Text);
                 }
             }
             catch (Exception ex)
@@ -535,7 +535,7 @@ namespace RPCDownloader
                             try
                             {
                                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
-                                            (Delegate)new Action(delegate()
+                                            new Action(delegate()
                                             {
                                                 Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CurrentCulture;
                                                 if (System.Globalization.CultureInfo.CurrentCulture.Name == "en-US")
@@ -548,7 +548,7 @@ namespace RPCDownloader
                                                 }
                                                 else
                                                 {
-                                                    if (RPCDownloader.Properties.strings.string_4.ToString().Length > 22)
+                                                    if (RPCDownloader.Properties.strings.string_4.Length > 22)
                                                     {
                                                         Information.Text = RPCDownloader.Properties.strings.string_4.Substring(0, 20) + "...";
                                                         Information.ToolTip = RPCDownloader.Properties.strings.string_4;
@@ -717,7 +717,7 @@ namespace RPCDownloader
                         }
                         byte[] byteArray = Encoding.ASCII.GetBytes(para);
                         webR.ContentType = "application/x-www-form-urlencoded";
-                        webR.ContentLength = byteArray.Length; ;
+                        webR.ContentLength = byteArray.Length;
                         webR.UserAgent = AGENT + myIni.Read("ProductVersion", "General Settings");
                         using (System.IO.Stream stream = webR.GetRequestStream())
                         {

@@ -64,8 +64,8 @@ namespace RPCDownloader
             string ProxyPassword = pathini.Read("ProxyPassword", "LocalProxy");
 
             string Os_Info = string.Empty;
-            string postData = "token=" + HttpUtility.UrlEncode(HostToken) + "&proxy_topic=" + HttpUtility.UrlEncode(at) + "&newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent.ToString());
-            Log.WriteErrorLog("Postdata 360 renaming [newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent.ToString()) + "]");
+            string postData = "token=" + HttpUtility.UrlEncode(HostToken) + "&proxy_topic=" + HttpUtility.UrlEncode(at) + "&newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent);
+            Log.WriteErrorLog("Postdata 360 renaming [newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent) + "]");
             string PostUrl = string.Empty;
             RenamePostRequest(RENAME_URL, postData, RPCVersion, ProxyUsername, ProxyPassword);
         }
@@ -719,8 +719,8 @@ namespace RPCDownloader
                         userprofilefolderbeta = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Packages\SelmeRiaCorp.CalvaBex_dv814fccbkvne\";
                         userprofilefolder = userprofilefolderbeta;
                     }
-                    ApplicationIniFile.GetInstance.Write("path", @userprofilefolder, @"Path");
-                    File.Move(@userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.AppStoreDnDConsole) + ".exe", @userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.DnDConsole) + ".exe");
+                    ApplicationIniFile.GetInstance.Write("path", userprofilefolder, @"Path");
+                    File.Move(userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.AppStoreDnDConsole) + ".exe", userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.DnDConsole) + ".exe");
                 }
                 catch (Exception e)
                 {

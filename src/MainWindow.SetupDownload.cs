@@ -549,7 +549,7 @@ namespace RPCDownloader
                     // from Path.INI is expected to end with a backslash for this path to fall
                     // under it.
                     client.DownloadFileAsync(uri1, App.dataPath + "RemotePC\\" + exeName);
-                    Log.WriteErrorLog(" Download Setup Path[" + App.dataPath + "RemotePC\\" + exeName.ToString() + "]");
+                    Log.WriteErrorLog(" Download Setup Path[" + App.dataPath + "RemotePC\\" + exeName + "]");
                 }
             }
             catch (WebException ex)
@@ -731,7 +731,7 @@ namespace RPCDownloader
                 // once.
                 if (e.ProgressPercentage == 100)
                 {
-                    Log.WriteErrorLog("Downloading RPC setup [" + Progress.Text.ToString() + "]");
+                    Log.WriteErrorLog("Downloading RPC setup [" + Progress.Text + "]");
                 }
             }
 

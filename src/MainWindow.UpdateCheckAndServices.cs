@@ -114,7 +114,7 @@ namespace RPCDownloader
             try
             {
 
-                string productDir = Assembly.GetExecutingAssembly().Location.ToString().TrimEnd('\\');
+                string productDir = Assembly.GetExecutingAssembly().Location.TrimEnd('\\');
                 string productBasePath = productDir.Substring(0, productDir.LastIndexOf('\\') + 1).TrimEnd('\\');
                 switch (Foldername)
                 {
@@ -175,7 +175,7 @@ namespace RPCDownloader
         public string GetProductName()
         {
             string strPath = string.Empty;
-            string productDir = Assembly.GetExecutingAssembly().Location.ToString().TrimEnd('\\');
+            string productDir = Assembly.GetExecutingAssembly().Location.TrimEnd('\\');
             string productBasePath = productDir.Substring(0, productDir.LastIndexOf('\\') + 1).TrimEnd('\\');
 
             strPath = productBasePath.Substring(productBasePath.LastIndexOf('\\') + 1);

@@ -141,7 +141,7 @@ namespace RPCDownloader
                 // Names longer than 31 characters are cut to 29 and given "..." with the full name
                 // as a tooltip. For example, a 40-character name shows as 29 characters plus
                 // "...", which is 32 characters.
-                if (Properties.strings.Application_Name.ToString().Length > 31)
+                if (Properties.strings.Application_Name.Length > 31)
                 {
                     Information.Text = Properties.strings.Application_Name.Substring(0, 29) + "...";
                     Information.ToolTip = Properties.strings.Application_Name;
