@@ -696,7 +696,7 @@ namespace RPCDownloader
                         string proxypassword = string.Empty;
                         GetProxyCredentials(ref proxyusername, ref proxypassword);
                         System.Net.HttpWebRequest webR = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(url);
-                        webR.Timeout = 12000;
+                        webR.Timeout = HTTPTIMEOUT;
                         webR.Method = "POST";
                         System.Net.IWebProxy webp = webR.Proxy;
                         webR.Proxy = webp;
