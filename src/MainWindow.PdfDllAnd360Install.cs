@@ -427,9 +427,7 @@ namespace RPCDownloader
                     }
                     catch (Exception ex)
                     {
-                        String log_Message = "Exception @ Arguments [" + ex.ToString() + "]";
-
-                        Log.WriteErrorLog(log_Message);
+                        Log.WriteErrorLog("Exception @ Arguments [" + ex.ToString() + "]");
 
                         proc.FileName = App.dataPath + "BriveDor360\\" + exeName;
                         proc.Arguments = "/CONFIG_ID=\"" + ToArgumentValue(customer?.deployment_token) + "\" /remote /silent /verysilent /LOG /nodesktopicon";

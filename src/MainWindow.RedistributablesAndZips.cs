@@ -63,10 +63,8 @@ namespace RPCDownloader
             string ProxyUsername = pathini.Read("ProxyUsername", "LocalProxy");
             string ProxyPassword = pathini.Read("ProxyPassword", "LocalProxy");
 
-            string Os_Info = string.Empty;
             string postData = "token=" + HttpUtility.UrlEncode(HostToken) + "&proxy_topic=" + HttpUtility.UrlEncode(at) + "&newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent);
             Log.WriteErrorLog("Postdata 360 renaming [newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent) + "]");
-            string PostUrl = string.Empty;
             RenamePostRequest(RENAME_URL, postData, RPCVersion, ProxyUsername, ProxyPassword);
         }
         private void RenamePostRequest(string url, string postData, string RPCVersion, string PorxyUsername, string ProxyPassword)
@@ -356,7 +354,6 @@ namespace RPCDownloader
                     {
                         ProcessStartInfo vs2008 = new ProcessStartInfo();
                         vs2008.FileName = App.dataPath + "\\HelpDesk\\" + exeName;
-                        string filepath = App.dataPath + "\\HelpDesk\\" + exeName;
                         vs2008.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
 
                         Process.Start(vs2008);
@@ -377,7 +374,6 @@ namespace RPCDownloader
                     {
                         ProcessStartInfo vs2008 = new ProcessStartInfo();
                         vs2008.FileName = App.dataPath + exeName;
-                        string filepath = App.dataPath + exeName;
                         vs2008.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
 
                         Process.Start(vs2008);
@@ -711,13 +707,11 @@ namespace RPCDownloader
                 try
                 {
                     string userprofilefolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Packages\SelmeRiaCorp.CalvaBex_2387a1vc3cyww\";
-                    string userprofilefolderbeta = null;
 
 
                     if (!System.IO.Directory.Exists(userprofilefolder))
                     {
-                        userprofilefolderbeta = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Packages\SelmeRiaCorp.CalvaBex_dv814fccbkvne\";
-                        userprofilefolder = userprofilefolderbeta;
+                        userprofilefolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData) + @"\Packages\SelmeRiaCorp.CalvaBex_dv814fccbkvne\";
                     }
                     ApplicationIniFile.GetInstance.Write("path", userprofilefolder, @"Path");
                     File.Move(userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.AppStoreDnDConsole) + ".exe", userprofilefolder + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.DnDConsole) + ".exe");

@@ -86,7 +86,6 @@ namespace RPCDownloader
                     {
                         var start = new ProcessStartInfo();
                         start.FileName = App.dataPath + "\\HelpDesk\\" + exeName;
-                        string fileName = App.dataPath + "\\HelpDesk\\" + exeName;
                         // These switches run the setup without UI or message boxes and ask it not
                         // to restart Windows.
                         start.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
@@ -112,7 +111,6 @@ namespace RPCDownloader
                     {
                         var start = new ProcessStartInfo();
                         start.FileName = App.dataPath + exeName;
-                        string fileName = App.dataPath + exeName;
                         start.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Process.Start(start);
 
@@ -761,7 +759,6 @@ namespace RPCDownloader
                     {
                         var start = new ProcessStartInfo();
                         start.FileName = App.dataPath + "\\HelpDesk\\" + exeName;
-                        string fileName = App.dataPath + "\\HelpDesk\\" + exeName;
                         start.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
 
                         var ini1 = new IniFile("RPCSettings.ini");
@@ -786,7 +783,6 @@ namespace RPCDownloader
 
                         var start = new ProcessStartInfo();
                         start.FileName = App.dataPath + "\\RemotePC\\" + exeName;
-                        string fileName = App.dataPath + "\\RemotePC\\" + exeName;
                         start.Arguments = "/SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Process.Start(start);
                     }
@@ -982,12 +978,11 @@ namespace RPCDownloader
                             }
                             else
                             {
-                                string address = PAddress;
                                 // With no colon, IndexOf returns -1 and Substring throws. That
                                 // lands in the catch, so the proxy settings end up cleared.
-                                int colon = address.IndexOf(":");
-                                string IP = address.Substring(0, colon);
-                                string Port = address.Substring(colon + 1, address.Length - colon - 1);
+                                int colon = PAddress.IndexOf(":");
+                                string IP = PAddress.Substring(0, colon);
+                                string Port = PAddress.Substring(colon + 1, PAddress.Length - colon - 1);
 
                                 ini.Write("proxyip", IP, "Proxy Settings");
                                 ini.Write("proxyport", Port, "Proxy Settings");

@@ -676,8 +676,6 @@ namespace RPCDownloader
                     {
                         ProcessStartInfo startInfo = new ProcessStartInfo();
                         startInfo.FileName = App.dataPath + "WebView\\" + WebViewExeName;
-                        // Combine the directory and filename to create the full path
-                        string fullPath = App.dataPath + "WebView\\" + WebViewExeName;
                         startInfo.Arguments = "/silent /install";//Microsoft edgewebview installation arguments
                         Process.Start(startInfo);
                     }
@@ -786,8 +784,7 @@ namespace RPCDownloader
             {
                 Process p = new Process();
                 p.StartInfo.FileName = "msiexec.exe";
-                string sRemovestring = ProductID;
-                p.StartInfo.Arguments = "/x " + sRemovestring + " /quiet";
+                p.StartInfo.Arguments = "/x " + ProductID + " /quiet";
                 Log.WriteErrorLog(p.StartInfo.Arguments);
                 p.Start();
                 p.WaitForInputIdle();
