@@ -242,7 +242,7 @@ namespace RPCDownloader
         /// </summary>
         private void DownloadVCR2008(string Downloadurl)
         {
-            bool deletefiles = false;
+            bool isFileLocked = false;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
             IniFile pathini = new IniFile("Path.INI");
@@ -265,10 +265,10 @@ namespace RPCDownloader
                 }
                 catch (Exception er)
                 {
-                    deletefiles = true;
+                    isFileLocked = true;
                     Log.WriteErrorLog(" Exception While Deleteing existing vcredist2008 file [" + er.ToString() + "]");
                 }
-                if (!deletefiles)
+                if (!isFileLocked)
                 {
 
                     exeName = "vcredist2008.exe";
@@ -738,7 +738,7 @@ namespace RPCDownloader
         /// </summary>
         private void DownloadPrinterVCRedist(string Downloadurl)
         {
-            bool deletefiles = false;
+            bool isFileLocked = false;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
             IniFile pathini = new IniFile("Path.INI");
@@ -773,10 +773,10 @@ namespace RPCDownloader
                     }
                     catch (Exception er)
                     {
-                        deletefiles = true;
+                        isFileLocked = true;
                         Log.WriteErrorLog("Exception While Deleteing existing PrinterVSredist file [" + er.ToString() + "]");
                     }
-                    if (!deletefiles)
+                    if (!isFileLocked)
                     {
                         exeName = "PrinterVSredist.exe";
                     }
@@ -854,7 +854,7 @@ namespace RPCDownloader
         /// </summary>
         private void DownloadVCR12(string Downloadurl)
         {
-            bool deletefiles = false;
+            bool isFileLocked = false;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
             IniFile pathini = new IniFile("Path.INI");
@@ -872,10 +872,10 @@ namespace RPCDownloader
                     }
                     catch (Exception er)
                     {
-                        deletefiles = true;
+                        isFileLocked = true;
                         Log.WriteErrorLog(" Exception While Deleteing existing setup file [" + er.ToString() + "]");
                     }
-                    if (!deletefiles)
+                    if (!isFileLocked)
                     {
 
                         exeName = "vcredist.exe";

@@ -138,7 +138,7 @@ namespace RPCDownloader
             WebClient client = new WebClient();
             Process[] fileExist;
 
-            bool IsOldfileDeleted = false;
+            bool isOldFileLocked = false;
 
             try
             {
@@ -168,13 +168,13 @@ namespace RPCDownloader
                                 // File.Delete does not throw when the file is simply absent, so
                                 // reaching the catch means an existing setup file could not be
                                 // removed, typically because it is locked or access is denied.
-                                // IsOldfileDeleted then means "an old file is still in the way",
-                                // despite its name.
+                                // isOldFileLocked then records that an old file is still in the
+                                // way.
                                 File.Delete(App.dataPath + "\\HelpDesk\\HelpDeskViewer.exe");
                             }
                             catch (Exception ex)
                             {
-                                IsOldfileDeleted = true;
+                                isOldFileLocked = true;
                                 Log.WriteErrorLog(" Exception While Deleteing existing setup file [" + ex.ToString() + "]");
                             }
 
@@ -184,7 +184,7 @@ namespace RPCDownloader
                             }
                             catch (Exception ex)
                             {
-                                IsOldfileDeleted = true;
+                                isOldFileLocked = true;
                                 Log.WriteErrorLog(" Exception While Deleteing existing setup file [" + ex.ToString() + "]");
                             }
                         }
@@ -209,7 +209,7 @@ namespace RPCDownloader
                             }
                             catch (Exception ex)
                             {
-                                IsOldfileDeleted = true;
+                                isOldFileLocked = true;
                                 Log.WriteErrorLog(" Exception While Deleteing existing setup file [" + ex.ToString() + "]");
 
 
@@ -270,7 +270,7 @@ namespace RPCDownloader
                             // gives a new file name, so the download does not try to overwrite the
                             // locked file. For example, "<setup>_ab12.exe" instead of
                             // "<setup>.exe".
-                            if (!IsOldfileDeleted) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.FullSetup) + ".exe"; }
+                            if (!isOldFileLocked) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.FullSetup) + ".exe"; }
                             else
                             {
                                 string randomString = RandomString(4);
@@ -324,7 +324,7 @@ namespace RPCDownloader
                     {
                         DownloadURL = SetupProductTypeMapping.GetInstance.GetWebUrl(WebUrlEnum.HelpDesk);
 
-                        if (!IsOldfileDeleted) { exeName = "HelpDesk.exe"; }
+                        if (!isOldFileLocked) { exeName = "HelpDesk.exe"; }
                         else
                         {
                             string randomString = RandomString(4);
@@ -350,14 +350,14 @@ namespace RPCDownloader
                             // The flag is reset on success, so the host file name depends only on
                             // whether this particular delete worked, whatever happened in the
                             // directory block.
-                            IsOldfileDeleted = false;
+                            isOldFileLocked = false;
                         }
                         catch (Exception)
                         {
-                            IsOldfileDeleted = true;
+                            isOldFileLocked = true;
                         }
 
-                        if (!IsOldfileDeleted) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostSetup) + ".exe"; }
+                        if (!isOldFileLocked) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostSetup) + ".exe"; }
                         else
                         {
                             try
@@ -405,7 +405,7 @@ namespace RPCDownloader
                     if (App.strProductname == "HelpDesk")
                     {
                         DownloadURL = "https://desktop.vendor.example/downloads/HelpDeskViewer.exe";
-                        if (!IsOldfileDeleted) { exeName = "HelpDekViewer.exe"; }
+                        if (!isOldFileLocked) { exeName = "HelpDekViewer.exe"; }
                         else
                         {
                             string randomString = RandomString(4);
@@ -422,7 +422,7 @@ namespace RPCDownloader
                         }
                         catch (Exception) { }
 
-                        if (!IsOldfileDeleted) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.ViewerSetup) + ".exe"; }
+                        if (!isOldFileLocked) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.ViewerSetup) + ".exe"; }
                         else
                         {
                             try
@@ -468,7 +468,7 @@ namespace RPCDownloader
                     if (App.strProductname == "HelpDesk")
                     {
                         DownloadURL = "https://desktop.vendor.example/downloads/HelpDeskViewer.exe";
-                        if (!IsOldfileDeleted) { exeName = "HelpDeskViewer.exe"; }
+                        if (!isOldFileLocked) { exeName = "HelpDeskViewer.exe"; }
                         else
                         {
                             string randomString = RandomString(4);
@@ -485,7 +485,7 @@ namespace RPCDownloader
                         }
                         catch (Exception ex) { }
 
-                        if (!IsOldfileDeleted) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.FullSetup) + ".exe"; }
+                        if (!isOldFileLocked) { exeName = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.FullSetup) + ".exe"; }
                         else
                         {
                             try

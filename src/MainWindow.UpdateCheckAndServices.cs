@@ -587,7 +587,7 @@ namespace RPCDownloader
         public void DownloadAndInstallMicrosoftEdgeWebview2Setup()
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            bool isFileEmpty = false;
+            bool isFileLocked = false;
             try
             {
                 if (!Directory.Exists(App.dataPath + "\\WebView\\"))
@@ -604,13 +604,13 @@ namespace RPCDownloader
                         }
                         catch (Exception ex)
                         {
-                            isFileEmpty = true;
+                            isFileLocked = true;
                             Log.WriteErrorLog(" Exception While Deleteing existing MicrosoftEdgeWebview2Setup exe [" + ex.ToString() + "]");
                         }
                     }
                 }
 
-                if (!isFileEmpty)
+                if (!isFileLocked)
                 {
                     WebViewExeName = "MicrosoftEdgeWebview2Setup.exe";
                 }
