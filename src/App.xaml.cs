@@ -641,14 +641,14 @@ namespace RPCDownloader
                 // and an existing copy there is never overwritten.
                 if (Directory.Exists(AppPath + "legacy"))
                 {
-                    string strLegalPath = AppPath + "legacy" + "\\" + "Path.INI";
+                    string strLegacyPath = AppPath + "legacy" + "\\" + "Path.INI";
                     string strAppPath = AppPath + "Path.INI";
 
                     if (File.Exists(strAppPath))
                     {
-                        if (!File.Exists(strLegalPath))
+                        if (!File.Exists(strLegacyPath))
                         {
-                            File.Copy(strAppPath, strLegalPath);
+                            File.Copy(strAppPath, strLegacyPath);
                             Log.WriteErrorLog("Path.INI copied in legacy folder");
                         }
                         else
@@ -687,9 +687,9 @@ namespace RPCDownloader
                         // strAppPath points to the Path.INI just written through IniFile. Its
                         // existence at this point depends on that class having written it beside
                         // the executable.
-                        if (!File.Exists(strLegalPath))
+                        if (!File.Exists(strLegacyPath))
                         {
-                            File.Copy(strAppPath, strLegalPath);
+                            File.Copy(strAppPath, strLegacyPath);
                             Log.WriteErrorLog("Path.INI copied in legacy folder");
                         }
                     }

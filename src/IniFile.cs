@@ -34,11 +34,10 @@ class IniFile
             // Example: an executable at C:\Apps\Tool\x.exe gives the directory C:\Apps\Tool and
             // the folder name Tool, so the file is RPCSettings.ini inside a Tool folder under
             // common application data.
-            string executablePath1 = System.Reflection.Assembly.GetExecutingAssembly().Location.TrimEnd('\\');
-            string executableDir1 = executablePath1.Substring(0, executablePath1.LastIndexOf('\\') + 1).TrimEnd('\\');
-            string executablename12 = executableDir1.Substring((executableDir1.LastIndexOf('\\') + 1));
-            string AppDataPath1 = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            Path = AppDataPath1 + @"\" + executablename12 + @"\" + IniPath;
+            string trimmedExecutablePath = System.Reflection.Assembly.GetExecutingAssembly().Location.TrimEnd('\\');
+            string trimmedExecutableDir = trimmedExecutablePath.Substring(0, trimmedExecutablePath.LastIndexOf('\\') + 1).TrimEnd('\\');
+            string executableFolderName = trimmedExecutableDir.Substring(trimmedExecutableDir.LastIndexOf('\\') + 1);
+            Path = AppDataPath + @"\" + executableFolderName + @"\" + IniPath;
         }
         else
         {

@@ -61,7 +61,7 @@ namespace RPCDownloader
         {
             Log.WriteErrorLog( "Service Configured State - Service going to restart");
             string ServiceName = SetupProductTypeMapping.GetInstance.GetServiceName(ServiceNameEnum.RPC);
-            ServiceController service1 = new ServiceController(ServiceName);
+            ServiceController service = new ServiceController(ServiceName);
 
             try
             {
@@ -70,19 +70,19 @@ namespace RPCDownloader
                 {
                     try
                     {
-                        service1.Start();
+                        service.Start();
                     }
                     catch (Exception Ex)
                     {
                         Log.WriteErrorLog( "Exception @ starting service [" + Ex.ToString() + "]");
                         Thread.Sleep(10000);
-                        service1.Refresh();
-                        if (service1.Status == ServiceControllerStatus.Stopped)
-                            service1.Start();
+                        service.Refresh();
+                        if (service.Status == ServiceControllerStatus.Stopped)
+                            service.Start();
                     }
                     Thread.Sleep(5000);
-                    service1.Refresh();
-                    if (service1.Status == ServiceControllerStatus.Running)
+                    service.Refresh();
+                    if (service.Status == ServiceControllerStatus.Running)
                     {
                         Log.WriteErrorLog( "Service Stared Successfully");
                         break;
@@ -138,8 +138,8 @@ namespace RPCDownloader
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
 
-                IniFile iniReader1 = new IniFile("Path.INI");
-                App.dataPath = iniReader1.Read("path", "Path");
+                IniFile pathIni = new IniFile("Path.INI");
+                App.dataPath = pathIni.Read("path", "Path");
 
                 if (!Directory.Exists(App.dataPath))
                 {
@@ -170,11 +170,11 @@ namespace RPCDownloader
                     exeName = "RemotePCPerformance" + num + ".exe";
                 }
 
-                WebClient CodecViewerc = new WebClient();
+                WebClient codecViewerClient = new WebClient();
                 Uri CodecViewerUri = new Uri("https://static.example/downloads/perf/RemotePCPerformance.exe");
-                CodecViewerc.DownloadProgressChanged += new DownloadProgressChangedEventHandler(WebClientCodecViewerDownloadProgressChanged);
-                CodecViewerc.DownloadFileCompleted += new AsyncCompletedEventHandler(CodeViewerc_DownloadFileCompleted);
-                CodecViewerc.DownloadFileAsync(CodecViewerUri, App.dataPath + @"\Codec\" + exeName);
+                codecViewerClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(WebClientCodecViewerDownloadProgressChanged);
+                codecViewerClient.DownloadFileCompleted += new AsyncCompletedEventHandler(CodecViewer_DownloadFileCompleted);
+                codecViewerClient.DownloadFileAsync(CodecViewerUri, App.dataPath + @"\Codec\" + exeName);
             }
             catch (Exception Ex)
             {
@@ -182,7 +182,7 @@ namespace RPCDownloader
             }
         }
 
-        private void CodeViewerc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        private void CodecViewer_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             if (e.Error != null)
             {
@@ -198,7 +198,7 @@ namespace RPCDownloader
                 if (sender is System.Net.WebClient)
                 {
                     (sender as System.Net.WebClient).DownloadProgressChanged -= WebClientCodecViewerDownloadProgressChanged;
-                    (sender as System.Net.WebClient).DownloadFileCompleted -= CodeViewerc_DownloadFileCompleted;
+                    (sender as System.Net.WebClient).DownloadFileCompleted -= CodecViewer_DownloadFileCompleted;
                 }
 
                 Log.WriteErrorLog("CodecViewer Download completed, going to install");
@@ -214,8 +214,8 @@ namespace RPCDownloader
         {            
             try
             {
-                IniFile iniReader1 = new IniFile("Path.INI");
-                App.dataPath = iniReader1.Read("path", "Path");
+                IniFile pathIni = new IniFile("Path.INI");
+                App.dataPath = pathIni.Read("path", "Path");
 
                 IniFile iniReader = new IniFile("RPCSettings.ini");
                 string RPCType = iniReader.Read("RPCType", "General Settings");
@@ -311,24 +311,24 @@ namespace RPCDownloader
 
         private void Uninstall360FromUninst()
         {
-            IniFile iniReader2 = new IniFile("RPCSettings.ini");
-            string sProductType = iniReader2.Read("RPCType", "General Settings");
-            string hostUser = iniReader2.Read("HostUser", "General Settings");
+            IniFile iniReader = new IniFile("RPCSettings.ini");
+            string sProductType = iniReader.Read("RPCType", "General Settings");
+            string hostUser = iniReader.Read("HostUser", "General Settings");
             string name = string.Empty;
             if (sProductType == "host")
             {
-                name = iniReader2.Read("Username", "RegSettings");
+                name = iniReader.Read("Username", "RegSettings");
                 if (string.IsNullOrEmpty(name))
                 {
                     if (hostUser == "0" || string.IsNullOrEmpty(hostUser))
-                        name = iniReader2.Read("Username", "RPCEnterprise");
+                        name = iniReader.Read("Username", "RPCEnterprise");
                     else
-                        name = iniReader2.Read("Username", "DesktopIconClick");
+                        name = iniReader.Read("Username", "DesktopIconClick");
                 }
             }
             else
             {
-                 name = iniReader2.Read("Username", "DesktopIconClick");
+                 name = iniReader.Read("Username", "DesktopIconClick");
             }
 
             Log.WriteErrorLog("Username [" + name + "] ProductType [" + sProductType + "]");
@@ -364,7 +364,7 @@ namespace RPCDownloader
                             briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                             Process.Start(briveDor360UninstProc);
 
-                            iniReader2.Write("flag7", "0", name);
+                            iniReader.Write("flag7", "0", name);
                             Log.WriteErrorLog("Updated flag7 value 0 in ini");
                             UpdateFlag7("0",string.Empty);
                             EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -378,7 +378,7 @@ namespace RPCDownloader
                         }
                         else
                         {
-                            iniReader2.Write("flag7", "0", name);
+                            iniReader.Write("flag7", "0", name);
                             Log.WriteErrorLog("Updated flag7 value 0 in ini");
                             UpdateFlag7("0",string.Empty);
                             EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -393,7 +393,7 @@ namespace RPCDownloader
                     }
                     else
                     {
-                        iniReader2.Write("flag7", "0", name);
+                        iniReader.Write("flag7", "0", name);
                         Log.WriteErrorLog("Updated flag7 value 0 in ini");
                         UpdateFlag7("0",string.Empty);
                         EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -412,31 +412,31 @@ namespace RPCDownloader
             {
                 Log.WriteErrorLog("Exception @ Open registry key [" + e22.ToString() +"]");
 
-                string briveDor360Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins000.exe";
-                string brivedor3601Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins001.exe";
-                string brivedor3602Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins002.exe";
+                string briveDor360Uninstaller0 = programFiles86String + @"\IDriveWindows\Uninstall\unins000.exe";
+                string briveDor360Uninstaller1 = programFiles86String + @"\IDriveWindows\Uninstall\unins001.exe";
+                string briveDor360Uninstaller2 = programFiles86String + @"\IDriveWindows\Uninstall\unins002.exe";
 
-                if (File.Exists(brivedor3602Ini))
+                if (File.Exists(briveDor360Uninstaller2))
                 {
-                    briveDor360UninstProc.FileName = brivedor3602Ini;
+                    briveDor360UninstProc.FileName = briveDor360Uninstaller2;
                     briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                     Log.WriteErrorLog("BriveDor360 uninstalled 2");
                 }
-                else if (File.Exists(brivedor3601Ini))
+                else if (File.Exists(briveDor360Uninstaller1))
                 {
-                    briveDor360UninstProc.FileName = brivedor3601Ini;
+                    briveDor360UninstProc.FileName = briveDor360Uninstaller1;
                     briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                     Log.WriteErrorLog("BriveDor360 uninstalled 1");
                 }
                 else
                 {
-                    briveDor360UninstProc.FileName = briveDor360Ini;
+                    briveDor360UninstProc.FileName = briveDor360Uninstaller0;
                     briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                     Log.WriteErrorLog("BriveDor360 uninstalled ");
                 }
                 Process.Start(briveDor360UninstProc);
 
-                iniReader2.Write("flag7", "0", name);
+                iniReader.Write("flag7", "0", name);
                 Log.WriteErrorLog("Updated flag7 value 0 in ini");
                 UpdateFlag7("0",string.Empty);
                 EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -458,24 +458,24 @@ namespace RPCDownloader
         {
             string key = string.Empty;
             string UninstallStrPath = string.Empty;
-            IniFile iniReader1 = new IniFile("RPCSettings.ini");
-            string sProductType = iniReader1.Read("RPCType", "General Settings");
-            string hostUser = iniReader1.Read("HostUser", "General Settings");
+            IniFile iniReader = new IniFile("RPCSettings.ini");
+            string sProductType = iniReader.Read("RPCType", "General Settings");
+            string hostUser = iniReader.Read("HostUser", "General Settings");
             string name = string.Empty;
             if (sProductType == "host")
             {
-                name = iniReader1.Read("Username", "RegSettings");
+                name = iniReader.Read("Username", "RegSettings");
                 if (string.IsNullOrEmpty(name))
                 {
                     if (hostUser == "0" || string.IsNullOrEmpty(hostUser))
-                        name = iniReader1.Read("Username", "RPCEnterprise");
+                        name = iniReader.Read("Username", "RPCEnterprise");
                     else
-                        name = iniReader1.Read("Username", "DesktopIconClick");
+                        name = iniReader.Read("Username", "DesktopIconClick");
                 }
             }
             else
             {
-                name = iniReader1.Read("Username", "DesktopIconClick");
+                name = iniReader.Read("Username", "DesktopIconClick");
             }
             try
             {
@@ -500,7 +500,7 @@ namespace RPCDownloader
                         }
                         else
                         {
-                            iniReader1.Write("flag7", "0", name);
+                            iniReader.Write("flag7", "0", name);
                             Log.WriteErrorLog("Updated flag7 value 0 in ini");
                             UpdateFlag7("0",string.Empty);
                             EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -558,7 +558,7 @@ namespace RPCDownloader
                 {
                     if (!string.IsNullOrEmpty(UninstallStrPath))
                     {
-                        iniReader1.Write("flag7", "0", name);
+                        iniReader.Write("flag7", "0", name);
                         briveDor360UninstProc.FileName = UninstallStrPath;
                         briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Process.Start(briveDor360UninstProc);
@@ -576,7 +576,7 @@ namespace RPCDownloader
                     }
                     else
                     {
-                        iniReader1.Write("flag7", "0", name);
+                        iniReader.Write("flag7", "0", name);
                         Log.WriteErrorLog("Updated flag7 value 0 in ini");
                         UpdateFlag7("0",string.Empty);
                         EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -594,31 +594,31 @@ namespace RPCDownloader
                 {
                     Log.WriteErrorLog("Exception @ Open registry key [" + e2.ToString() + "]");
                     
-                    string briveDor360Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins000.exe";
-                    string brivedor3601Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins001.exe";
-                    string brivedor3602Ini = programFiles86String + @"\IDriveWindows\Uninstall\unins002.exe";
+                    string briveDor360Uninstaller0 = programFiles86String + @"\IDriveWindows\Uninstall\unins000.exe";
+                    string briveDor360Uninstaller1 = programFiles86String + @"\IDriveWindows\Uninstall\unins001.exe";
+                    string briveDor360Uninstaller2 = programFiles86String + @"\IDriveWindows\Uninstall\unins002.exe";
 
-                    if (File.Exists(brivedor3602Ini))
+                    if (File.Exists(briveDor360Uninstaller2))
                     {
-                        briveDor360UninstProc.FileName = brivedor3602Ini;
+                        briveDor360UninstProc.FileName = briveDor360Uninstaller2;
                         briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Log.WriteErrorLog("BriveDor360 uninstalled 2");
                     }
-                    else if (File.Exists(brivedor3601Ini))
+                    else if (File.Exists(briveDor360Uninstaller1))
                     {
-                        briveDor360UninstProc.FileName = brivedor3601Ini;
+                        briveDor360UninstProc.FileName = briveDor360Uninstaller1;
                         briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Log.WriteErrorLog("BriveDor360 uninstalled 1");
                     }
                     else
                     {
-                        briveDor360UninstProc.FileName = briveDor360Ini;
+                        briveDor360UninstProc.FileName = briveDor360Uninstaller0;
                         briveDor360UninstProc.Arguments = @" /SILENT /VERYSILENT /SUPPRESSMSGBOXES /NORESTART";
                         Log.WriteErrorLog("BriveDor360 uninstalled ");
                     }
                     Process.Start(briveDor360UninstProc);
 
-                    iniReader1.Write("flag7", "0", name);
+                    iniReader.Write("flag7", "0", name);
                     Log.WriteErrorLog("Updated flag7 value 0 in ini");
                     UpdateFlag7("0",string.Empty);
                     EventWaitHandle eventFor360ToService = new EventWaitHandle(false, EventResetMode.ManualReset, PredefinedGlobalEvents.GetInstance.EVENT_BRIVEDOR360_TO_SERVICE);
@@ -794,8 +794,8 @@ namespace RPCDownloader
         public int VersionCheck(string stWebVersion, string LocalVersion)
         {
             Version Webversion = new Version(stWebVersion);
-            Version LocalVersionsss = new Version(LocalVersion);
-            var result = Webversion.CompareTo(LocalVersionsss);
+            Version parsedLocalVersion = new Version(LocalVersion);
+            var result = Webversion.CompareTo(parsedLocalVersion);
             if (result > 0)
                 Console.WriteLine("Webversion is greater");
             else if (result < 0)

@@ -370,7 +370,7 @@ namespace RPCDownloader
 
         private void InstallBriveDor360()
         {
-            int _Installretry = 0;
+            int installRetry = 0;
 
             IniFile operation = new IniFile("Path.INI");
             App.dataPath = operation.Read("path", "Path");
@@ -617,12 +617,12 @@ namespace RPCDownloader
                     }
                     Log.WriteErrorLog(" BriveDor360 configuration failed ");
                     KillProcessAndChildren(process.Id);
-                    if (_Installretry >= 3)
+                    if (installRetry >= 3)
                     {
                         break;
                     }
-                    Log.WriteErrorLog(" BriveDor360 configuration failed, again retring [" + _Installretry.ToString() + "]");
-                    _Installretry++;
+                    Log.WriteErrorLog(" BriveDor360 configuration failed, again retring [" + installRetry.ToString() + "]");
+                    installRetry++;
                     continue;
                 }
                 Log.WriteErrorLog(" BriveDor360 configuration failed even after 3 retries");
@@ -766,12 +766,12 @@ namespace RPCDownloader
 
         }
 
-        private Tuple<bool, int, string> HandleWebException(WebException _Webexception)
+        private Tuple<bool, int, string> HandleWebException(WebException webException)
         {
             try
             {
                 String message = String.Empty;
-                using (Stream responseStream = _Webexception.Response?.GetResponseStream())
+                using (Stream responseStream = webException.Response?.GetResponseStream())
                 {
                     using (StreamReader reader = new StreamReader(responseStream))
                     {

@@ -25,49 +25,49 @@ namespace RPCDownloader
         {
             string SERVER_BASE_URL_RPC = "https://web1.devices-api.example/rpcnew";
             string RENAME_URL = SERVER_BASE_URL_RPC + "/api/v1/computer/rename";
-            IniFile pathini = new IniFile("RPCSettings.ini");
-            string rpctype = pathini.Read("RPCType", "General Settings");
-            string hostuser = pathini.Read("HostUser", "General Settings");
+            IniFile settingsIni = new IniFile("RPCSettings.ini");
+            string rpctype = settingsIni.Read("RPCType", "General Settings");
+            string hostuser = settingsIni.Read("HostUser", "General Settings");
             string username = string.Empty;
 
             if (rpctype == "host")
             {
-                username = pathini.Read("Username", "RegSettings");
+                username = settingsIni.Read("Username", "RegSettings");
                 if (string.IsNullOrEmpty(username))
                 {
                     if (hostuser == "0" || string.IsNullOrEmpty(hostuser))
                     {
-                        username = pathini.Read("Username", "RPCEnterprise");
+                        username = settingsIni.Read("Username", "RPCEnterprise");
                     }
                     else
                     {
-                        username = pathini.Read("Username", "DesktopIconClick");
+                        username = settingsIni.Read("Username", "DesktopIconClick");
                     }
                 }
             }
             else
             {
-                username = pathini.Read("Username", "DesktopIconClick");
+                username = settingsIni.Read("Username", "DesktopIconClick");
             }
-            string at = pathini.Read(username, "AT");
+            string at = settingsIni.Read(username, "AT");
             string HostToken = string.Empty;
             if (rpctype == "host")
-                HostToken = pathini.Read("HostAT", username);
+                HostToken = settingsIni.Read("HostAT", username);
             else
-                HostToken = pathini.Read("ViewerAT", "AT");
+                HostToken = settingsIni.Read("ViewerAT", "AT");
 
             IniFileForUnicode iniUni = new IniFileForUnicode("HostDesc.ini");
             string strhostdesc = iniUni.ReadUnicodeData("Host Description", "RegSettings");
 
-            string RPCVersion = pathini.Read("ProductVersion", "General Settings");
-            string ProxyUsername = pathini.Read("ProxyUsername", "LocalProxy");
-            string ProxyPassword = pathini.Read("ProxyPassword", "LocalProxy");
+            string RPCVersion = settingsIni.Read("ProductVersion", "General Settings");
+            string ProxyUsername = settingsIni.Read("ProxyUsername", "LocalProxy");
+            string ProxyPassword = settingsIni.Read("ProxyPassword", "LocalProxy");
 
             string postData = "token=" + HttpUtility.UrlEncode(HostToken) + "&proxy_topic=" + HttpUtility.UrlEncode(at) + "&newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent);
             Log.WriteErrorLog("Postdata 360 renaming [newdevice_name=" + HttpUtility.UrlEncode(strhostdesc, System.Text.Encoding.UTF8) + "&identifier=" + HttpUtility.UrlEncode(strBackupAgent) + "]");
             RenamePostRequest(RENAME_URL, postData, RPCVersion, ProxyUsername, ProxyPassword);
         }
-        private void RenamePostRequest(string url, string postData, string RPCVersion, string PorxyUsername, string ProxyPassword)
+        private void RenamePostRequest(string url, string postData, string RPCVersion, string ProxyUsername, string ProxyPassword)
         {
             string errorType = string.Empty;
             HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(url);
@@ -76,11 +76,11 @@ namespace RPCDownloader
             webRequest.Timeout = 30000;
             webRequest.ReadWriteTimeout = 30000;
             webRequest.Method = "POST";
-            if (!string.IsNullOrEmpty(PorxyUsername) && !string.IsNullOrEmpty(ProxyPassword))
+            if (!string.IsNullOrEmpty(ProxyUsername) && !string.IsNullOrEmpty(ProxyPassword))
             {
                 webRequest.Proxy = WebRequest.DefaultWebProxy;
-                webRequest.Credentials = new NetworkCredential(PorxyUsername, ProxyPassword);
-                webRequest.Proxy.Credentials = new NetworkCredential(PorxyUsername, ProxyPassword);
+                webRequest.Credentials = new NetworkCredential(ProxyUsername, ProxyPassword);
+                webRequest.Proxy.Credentials = new NetworkCredential(ProxyUsername, ProxyPassword);
             }
             byte[] postBytes = System.Text.Encoding.ASCII.GetBytes(postData);
             webRequest.ContentType = "application/x-www-form-urlencoded";
@@ -95,8 +95,8 @@ namespace RPCDownloader
                 }
                 using (var httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
                 {
-                    StreamReader _responseStreamReader = new StreamReader(httpWebResponse.GetResponseStream());
-                    string responseText = _responseStreamReader.ReadToEnd();
+                    StreamReader responseStreamReader = new StreamReader(httpWebResponse.GetResponseStream());
+                    string responseText = responseStreamReader.ReadToEnd();
                     string Status = string.Empty;
                     string code = string.Empty;
                     string strResult = string.Empty;
@@ -131,7 +131,7 @@ namespace RPCDownloader
                         return;
                     }
                     httpWebResponse.Close();
-                    _responseStreamReader.Close();
+                    responseStreamReader.Close();
                 }
             }
             catch (WebException ex)
@@ -560,7 +560,7 @@ namespace RPCDownloader
                 }
 
                 //copy ffmpeg.exe from programdata folder to program files folder
-                CopyFFmpegProgramDataFolderTOProgramFiles();
+                CopyFFmpegProgramDataFolderToProgramFiles();
             }
             catch (Exception er)
             {
@@ -568,20 +568,20 @@ namespace RPCDownloader
             }
         }
 
-        private void CopyFFmpegProgramDataFolderTOProgramFiles()
+        private void CopyFFmpegProgramDataFolderToProgramFiles()
         {
             try
             {
                 string commonPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
                 string productname = GetProductName();
                 string sourceFile = commonPath + "\\" + productname + "\\ffmpeg.exe";
-                string outDir = string.Empty;
+                string destinationFile = string.Empty;
 
-                outDir = ProgramFilesx86() + "\\" + productname + "\\ffmpeg.exe";
-                Log.WriteErrorLog(@"SourcePath [" + sourceFile + "] DestPath [" + outDir + "]");
+                destinationFile = ProgramFilesx86() + "\\" + productname + "\\ffmpeg.exe";
+                Log.WriteErrorLog(@"SourcePath [" + sourceFile + "] DestPath [" + destinationFile + "]");
                 if (File.Exists(sourceFile))
                 {
-                    File.Copy(sourceFile, outDir, true);
+                    File.Copy(sourceFile, destinationFile, true);
                 }
             }
             catch (Exception er)
@@ -749,8 +749,8 @@ namespace RPCDownloader
                 Thread.Sleep(2000);
                 App.dataPath = pathini.Read("path", "Path");
             }
-            IniFile fileno = new IniFile("RPCSettings.ini");
-            string RpcType = fileno.Read("RPCType", "General Settings");
+            IniFile settingsIni = new IniFile("RPCSettings.ini");
+            string RpcType = settingsIni.Read("RPCType", "General Settings");
             if (App.strProductname != "HelpDesk")
             {
                 if (RpcType != "viewer")
@@ -785,7 +785,7 @@ namespace RPCDownloader
                         string strRandom = RandomString(4);
                         exeName = "PrinterVSredist" + strRandom + ".exe";
                     }
-                    fileno.Write("PrinterVSredistName", exeName, "General Settings");
+                    settingsIni.Write("PrinterVSredistName", exeName, "General Settings");
                     WebClient webClient;
                     webClient = new System.Net.WebClient();
                     var source = new Uri(Downloadurl);

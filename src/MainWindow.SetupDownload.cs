@@ -156,7 +156,7 @@ namespace RPCDownloader
 
                 #region Directory Create
 
-                Uri uri1;
+                Uri downloadUri;
                 if (Directory.Exists(App.dataPath))
                 {
                     if (App.strProductname == "HelpDesk")
@@ -528,7 +528,7 @@ namespace RPCDownloader
                 #endregion
                 // A malformed DownloadURL throws UriFormatException here. The general catch below
                 // handles it, and the application shuts down before any download starts.
-                uri1 = new Uri(DownloadURL);
+                downloadUri = new Uri(DownloadURL);
                 client.DownloadProgressChanged += WebClientDownloadProgressChanged;
                 // Handlers are attached before DownloadFileAsync is called, so no progress or
                 // completion event can be missed.
@@ -539,14 +539,14 @@ namespace RPCDownloader
                     // DownloadFileAsync returns at once; installation continues in
                     // Client_DownloadFileCompleted. For HelpDesk the file lands in
                     // "<dataPath>\HelpDesk\<exeName>".
-                    client.DownloadFileAsync(uri1, App.dataPath + "\\HelpDesk\\" + exeName);
+                    client.DownloadFileAsync(downloadUri, App.dataPath + "\\HelpDesk\\" + exeName);
                 }
                 else
                 {
                     // Here the target is dataPath followed directly by "RemotePC\", so dataPath
                     // from Path.INI is expected to end with a backslash for this path to fall
                     // under it.
-                    client.DownloadFileAsync(uri1, App.dataPath + "RemotePC\\" + exeName);
+                    client.DownloadFileAsync(downloadUri, App.dataPath + "RemotePC\\" + exeName);
                     Log.WriteErrorLog(" Download Setup Path[" + App.dataPath + "RemotePC\\" + exeName + "]");
                 }
             }
@@ -891,13 +891,13 @@ namespace RPCDownloader
 
                 // OpenSubKey opens the key read-only and returns null when the key does not exist,
                 // so that case yields null rather than throwing.
-                RegistryKey reg1 = oRegKey.OpenSubKey(strKeyName);
+                RegistryKey subKey = oRegKey.OpenSubKey(strKeyName);
 
-                if (reg1 != null)
+                if (subKey != null)
                 {
-                    oValue = reg1.GetValue(strValueName);
-                    reg1.Close();
-                    reg1 = null;
+                    oValue = subKey.GetValue(strValueName);
+                    subKey.Close();
+                    subKey = null;
                 }
 
                 if (oRegKey != null)

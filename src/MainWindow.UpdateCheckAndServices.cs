@@ -33,7 +33,7 @@ namespace RPCDownloader
     /// </summary>
     public partial class MainWindow : Window
     {
-        private void LaunchEntUIINFreshInstallation(string strWorkPath)
+        private void LaunchEntUIInFreshInstallation(string strWorkPath)
         {
             Log.WriteErrorLog("Case 3 Launching Ent RemotePCUIU ");
 
@@ -66,12 +66,12 @@ namespace RPCDownloader
             }
         }
 
-        private void LaunchEntUIINOverrideInstallation(string strWorkPath)
+        private void LaunchEntUIInOverrideInstallation(string strWorkPath)
         {
             Log.WriteErrorLog("Case 4 Launching RemotePCUIU ]");
             Log.WriteErrorLog("Exename [" + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostUI) + ".exe ]");
             Log.WriteErrorLog("WorkPath [" + strWorkPath + SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostUI) + ".exe ]");
-            int iUserIdentificationRes1 = 0;
+            int launchResult = 0;
             bool bNewHostUIRunning = false;
             if (System.Diagnostics.Process.GetProcessesByName(SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostUI)).Length == 0)
             {
@@ -89,9 +89,9 @@ namespace RPCDownloader
                 string strExefilename = SetupProductTypeMapping.GetInstance.GetExeName(ExeNameEnum.HostUI) + ".exe";
                 if (File.Exists(strWorkPath + strExefilename))
                 {
-                    iUserIdentificationRes1 = DesktopUser.RunAsDesktopUser(strExefilename, string.Empty, strWorkPath);
-                    Log.WriteErrorLog("RunAsDesktopUser result [" + iUserIdentificationRes1.ToString() + "]");
-                    if (iUserIdentificationRes1 != 1)
+                    launchResult = DesktopUser.RunAsDesktopUser(strExefilename, string.Empty, strWorkPath);
+                    Log.WriteErrorLog("RunAsDesktopUser result [" + launchResult.ToString() + "]");
+                    if (launchResult != 1)
                     {
                         Process p = new Process();
 
@@ -141,19 +141,17 @@ namespace RPCDownloader
                         }
                         break;
                     case "zip":
-                        var excludedFolder = productBasePath;
-
                         foreach (var folder in ZipFolderStructure)
                         {
-                            string rpcAppFolderPath1 = Path.Combine(excludedFolder, folder.Key);
-                            if (!Directory.Exists(rpcAppFolderPath1))
+                            string zipFolderPath = Path.Combine(productBasePath, folder.Key);
+                            if (!Directory.Exists(zipFolderPath))
                             {
                                 Log.WriteErrorLog($"Missing folder: {folder.Key}");
                                 isvalid = false;
                             }
                             foreach (var file in folder.Value)
                             {
-                                if (!File.Exists(Path.Combine(rpcAppFolderPath1, file)))
+                                if (!File.Exists(Path.Combine(zipFolderPath, file)))
                                 {
                                     Log.WriteErrorLog($"Missing file: {file} in {folder.Key}");
                                     isvalid = false;
@@ -540,10 +538,10 @@ namespace RPCDownloader
         {
             try
             {
-                ProcessStartInfo ICS = new ProcessStartInfo("cmd.exe", "/c sc delete \"WAutoUpdateWatcher\"");
-                ICS.WindowStyle = ProcessWindowStyle.Hidden;
-                ICS.CreateNoWindow = true;
-                Process p = new Process { StartInfo = ICS };
+                ProcessStartInfo startInfo = new ProcessStartInfo("cmd.exe", "/c sc delete \"WAutoUpdateWatcher\"");
+                startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                startInfo.CreateNoWindow = true;
+                Process p = new Process { StartInfo = startInfo };
                 p.Start();
             }
             catch (Exception ex)

@@ -479,10 +479,10 @@ namespace RPCDownloader
                         // Running ViewerService processes are killed before the services are
                         // stopped and deleted. A failure to kill one is logged and the removal
                         // continues.
-                        var processList2 = Process.GetProcessesByName("ViewerService");
-                        if (processList2.Length != 0)
+                        var viewerServiceProcesses = Process.GetProcessesByName("ViewerService");
+                        if (viewerServiceProcesses.Length != 0)
                         {
-                            foreach (var process in processList2)
+                            foreach (var process in viewerServiceProcesses)
                             {
                                 process.Kill();
                             }
@@ -569,31 +569,31 @@ namespace RPCDownloader
                         // The cloud-backup JSON is stored in a section named after the resolved
                         // user. An empty user name therefore reads from a section with an empty
                         // name.
-                        String cloudbackupstatus1 = brivedor.Read("cloud_backup", username);
-                        Log.WriteErrorLog("Cloudbackupjson [" + cloudbackupstatus1 + "]");
-                        if (!string.IsNullOrEmpty(cloudbackupstatus1))
+                        String cloudbackupstatus = brivedor.Read("cloud_backup", username);
+                        Log.WriteErrorLog("Cloudbackupjson [" + cloudbackupstatus + "]");
+                        if (!string.IsNullOrEmpty(cloudbackupstatus))
                         {
-                            Cloudbackup c5;
-                            JavaScriptSerializer js1 = new JavaScriptSerializer();
+                            Cloudbackup cloudBackup;
+                            JavaScriptSerializer serializer = new JavaScriptSerializer();
                             // The limit is raised to Int32.MaxValue so a long stored JSON string
                             // does not exceed the serializer's default length.
-                            js1.MaxJsonLength = Int32.MaxValue;
-                            c5 = js1.Deserialize<Cloudbackup>(cloudbackupstatus1);
-                            Log.WriteErrorLog("Cloudbackupjson [" + cloudbackupstatus1 + "]");
+                            serializer.MaxJsonLength = Int32.MaxValue;
+                            cloudBackup = serializer.Deserialize<Cloudbackup>(cloudbackupstatus);
+                            Log.WriteErrorLog("Cloudbackupjson [" + cloudbackupstatus + "]");
                             // A status of "1" installs and "0" uninstalls, each on its own STA
                             // thread. Any other status starts no thread and leaves the process
                             // running.
-                            if (c5.status == "1")
+                            if (cloudBackup.status == "1")
                             {
-                                System.Threading.Thread threadtWork = new System.Threading.Thread(BriveDor360Install);
-                                threadtWork.SetApartmentState(System.Threading.ApartmentState.STA);
-                                threadtWork.Start();
+                                System.Threading.Thread workThread = new System.Threading.Thread(BriveDor360Install);
+                                workThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                                workThread.Start();
                             }
-                            else if (c5.status == "0")
+                            else if (cloudBackup.status == "0")
                             {
-                                System.Threading.Thread threadtWork = new System.Threading.Thread(Uninstall360);
-                                threadtWork.SetApartmentState(System.Threading.ApartmentState.STA);
-                                threadtWork.Start();
+                                System.Threading.Thread workThread = new System.Threading.Thread(Uninstall360);
+                                workThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                                workThread.Start();
                             }
                         }
                         else
@@ -633,9 +633,9 @@ namespace RPCDownloader
                     {
                         // The uninstall runs on an STA thread, and this branch does not exit the
                         // process itself.
-                        System.Threading.Thread threadtWork = new System.Threading.Thread(Uninstall360);
-                        threadtWork.SetApartmentState(System.Threading.ApartmentState.STA);
-                        threadtWork.Start();
+                        System.Threading.Thread workThread = new System.Threading.Thread(Uninstall360);
+                        workThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                        workThread.Start();
                     }
                     catch (Exception ex)
                     {
@@ -648,10 +648,10 @@ namespace RPCDownloader
                     {
                         Log.WriteErrorLog("Downloader launched for Service healthcheck");
                         bool Insession = false;
-                        IniFile write2 = new IniFile("RPCSettings.ini");
+                        IniFile write = new IniFile("RPCSettings.ini");
                         // If either the regular or the instant session flag is "1", the restart is
                         // skipped so an active session is not interrupted.
-                        if (write2.Read("InSession", "General Settings") == "1" || write2.Read("InstantInSession", "General Settings") == "1")
+                        if (write.Read("InSession", "General Settings") == "1" || write.Read("InstantInSession", "General Settings") == "1")
                         {
                             Insession = true;
                         }
@@ -723,12 +723,12 @@ namespace RPCDownloader
                                     if (freshInstall == "1")
                                     {
                                         Log.WriteErrorLog("Launching UI,FreshInstallation");
-                                        LaunchEntUIINFreshInstallation(path);
+                                        LaunchEntUIInFreshInstallation(path);
                                     }
                                     else if (overrideInstall == "1")
                                     {
                                         Log.WriteErrorLog("Launching UI,OverrideInstallation");
-                                        LaunchEntUIINOverrideInstallation(path);
+                                        LaunchEntUIInOverrideInstallation(path);
                                     }
                                     Application.Current.Shutdown();
                                     Environment.Exit(0);
@@ -826,11 +826,11 @@ namespace RPCDownloader
                                 {
                                     if (!string.IsNullOrEmpty(deployementId) && freshInstall == "1")
                                     {
-                                        LaunchEntUIINFreshInstallation(path);
+                                        LaunchEntUIInFreshInstallation(path);
                                     }
                                     else if (!string.IsNullOrEmpty(deployementId) && overrideInstall == "1")
                                     {
-                                        LaunchEntUIINOverrideInstallation(path);
+                                        LaunchEntUIInOverrideInstallation(path);
                                     }
                                     break;
                                 }
